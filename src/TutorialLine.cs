@@ -1,3 +1,4 @@
+using Assets.Scripts.Model;
 using AltaVik.Provider;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.Controllers;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine;
 

@@ -27,7 +27,7 @@ namespace AltaVik.Localization
             // The header must end with Environment.NewLine, otherwise it is not found.
             var endHeader = csvFile.text.Substring(0, csvFile.text.IndexOf(Environment.NewLine, StringComparison.Ordinal));
             var header = endHeader.Split(',');
-            var language = Application.systemLanguage;
+            var language = UnityEngine.Application.systemLanguage;
             if (_castDic.ContainsKey(language))
             {
                 language = _castDic[language];

@@ -264,7 +264,7 @@ namespace Assets.Scripts.Controllers
                 {
                     // On level 3, Default entries in the quest balls are skipped; only special
                     // balls spawn beside the single plain ball.
-                    if (balls == BallType.Default)
+                    if (balls == BallType.Simple)
                         continue;
                     _ctx.Balls.Add(_ctx.GameFactory.CreatePowerUp(Vector2.up, Vector2.right * 2.0f, balls));
                 }
@@ -279,7 +279,7 @@ namespace Assets.Scripts.Controllers
             {
                 // Every ball starts at the desk center with a random direction at speed 2; a zero
                 // random vector would normalize to zero and give a still ball.
-                if(balls == BallType.Default)
+                if(balls == BallType.Simple)
                     _ctx.Balls.Add(_ctx.GameFactory.CreateBall(center, new Vector2(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f)).normalized*2));
                 else
                     _ctx.Balls.Add(_ctx.GameFactory.CreatePowerUp(center, new Vector2(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f)).normalized*2, balls));

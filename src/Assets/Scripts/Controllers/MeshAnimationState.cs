@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Model;
-using Assets.Scripts.Services;
 using Assets.Scripts.Windows;
 using DG.Tweening;
 using AltaVik.Application;

@@ -1,0 +1,7 @@
+namespace AltaVik.Localization
+{
+    public interface ILocalizationProvider
+    {
+        string GetLocalized(string key);
+    }
+}

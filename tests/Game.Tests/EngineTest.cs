@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using GameAnalyticsSDK;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Every test starts on a new engine: empty scene and clock, no saved prefs, English, MAIN intent, no
+    /// remote values; the console is captured.
+    /// </summary>
+    public abstract class EngineTest : IDisposable
+    {
+        private readonly StringWriter _console = new StringWriter();
+        private readonly TextWriter _original = Console.Out;
+
+        protected EngineTest()
+        {
+            Console.SetOut(_console);
+            Engine.Reset();
+            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Save();
+            UnityEngine.Random.InitState(1);
+            UnityEngine.Application.systemLanguage = SystemLanguage.English;
+            AndroidJavaObject.LaunchAction = "android.intent.action.MAIN";
+            GameAnalytics.CommandCenterValues.Clear();
+        }
+
+        protected string Output => _console.ToString();
+
+        public void Dispose()
+        {
+            Console.SetOut(_original);
+        }
+    }
+}
