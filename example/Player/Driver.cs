@@ -166,9 +166,14 @@ namespace Player
                 {
                     line.Append(" fill=").Append(image.fillAmount.ToString("F2", CultureInfo.InvariantCulture));
                 }
-                if (graphic.color.a < 0.01f)
+                var c = graphic.color;
+                if (c.a < 0.01f)
                 {
                     line.Append(" (transparent)");
+                }
+                else if (c.r < 1 || c.g < 1 || c.b < 1)
+                {
+                    line.Append($" #{(int)(c.r * 255):X2}{(int)(c.g * 255):X2}{(int)(c.b * 255):X2}");
                 }
             }
             text.AppendLine(line.ToString());

@@ -13,24 +13,30 @@ namespace DG.Tweening
 
         public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
         {
-            return Create(getter, setter, endValue, duration, (a, b, p) => a + (b - a) * p);
+            return Create(getter, setter, endValue, duration, Lerp);
         }
 
         public static Tweener To(Func<Vector2> getter, Action<Vector2> setter, Vector2 endValue, float duration)
         {
-            return Create(getter, setter, endValue, duration, (a, b, p) => a + (b - a) * p);
+            return Create(getter, setter, endValue, duration, Lerp);
         }
 
         public static Tweener To(Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
         {
-            return Create(getter, setter, endValue, duration, (a, b, p) => a + (b - a) * p);
+            return Create(getter, setter, endValue, duration, Lerp);
         }
 
         public static Tweener To(Func<Color> getter, Action<Color> setter, Color endValue, float duration)
         {
-            return Create(getter, setter, endValue, duration, (a, b, p) => new Color(a.r + (b.r - a.r) * p,
-                a.g + (b.g - a.g) * p, a.b + (b.b - a.b) * p, a.a + (b.a - a.a) * p));
+            return Create(getter, setter, endValue, duration, (a, b, p) => new Color(Lerp(a.r, b.r, p),
+                Lerp(a.g, b.g, p), Lerp(a.b, b.b, p), Lerp(a.a, b.a, p)));
         }
+
+        internal static float Lerp(float a, float b, float p) => a + (b - a) * p;
+
+        internal static Vector2 Lerp(Vector2 a, Vector2 b, float p) => a + (b - a) * p;
+
+        internal static Vector3 Lerp(Vector3 a, Vector3 b, float p) => a + (b - a) * p;
 
         public static Sequence Sequence()
         {

@@ -1,6 +1,8 @@
 // Working replacement for DOTween in this project: chained tween settings and the engine-object shortcuts.
+using System;
 using UnityEngine;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace DG.Tweening
 {
@@ -53,28 +55,18 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return DOTween.Create(() => target.color.a, a =>
-            {
-                var color = target.color;
-                color.a = a;
-                target.color = color;
-            }, endValue, duration, Lerp, target);
+            return Fade(() => target.color, color => target.color = color, endValue, duration, target);
         }
 
         public static Tweener DOFade(this Material target, float endValue, float duration)
         {
-            return DOTween.Create(() => target.color.a, a =>
-            {
-                var color = target.color;
-                color.a = a;
-                target.color = color;
-            }, endValue, duration, Lerp, target);
+            return Fade(() => target.color, color => target.color = color, endValue, duration, target);
         }
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
         {
             return DOTween.Create(() => target.fillAmount, value => target.fillAmount = value,
-                Mathf.Clamp01(endValue), duration, Lerp, target);
+                Mathf.Clamp01(endValue), duration, DOTween.Lerp, target);
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
@@ -84,44 +76,37 @@ namespace DG.Tweening
                 var position = target.anchoredPosition;
                 position.x = x;
                 target.anchoredPosition = position;
-            }, endValue, duration, Lerp, target);
+            }, endValue, duration, DOTween.Lerp, target);
         }
 
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
             return DOTween.Create(() => target.sizeDelta, value => target.sizeDelta = value, endValue, duration,
-                (a, b, p) => a + (b - a) * p, target);
+                DOTween.Lerp, target);
         }
 
-        // A decaying oscillation along punch that ends where it began; elasticity scales the swings back
-        // past the start.
+        // A decaying oscillation along punch that ends where it began; elasticity scales the swings back.
         public static Tweener DOPunchAnchorPos(this RectTransform target, Vector2 punch, float duration,
             int vibrato = 10, float elasticity = 1f)
         {
             var start = Vector2.zero;
-            return DOTween.Create(() =>
-            {
-                start = target.anchoredPosition;
-                return 0f;
-            }, p =>
+            return Progress(() => start = target.anchoredPosition, p =>
             {
                 var swing = Mathf.Sin(p * Mathf.Max(1, vibrato) * Mathf.PI) * (1f - p);
-                if (swing < 0f)
-                    swing *= Mathf.Clamp01(elasticity);
-                target.anchoredPosition = start + punch * swing;
-            }, 1f, duration, Lerp, target);
+                target.anchoredPosition = start + punch * (swing < 0f ? swing * Mathf.Clamp01(elasticity) : swing);
+            }, duration, target);
         }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return DOTween.Create(() => target.position, value => target.position = value, endValue, duration,
-                (a, b, p) => a + (b - a) * p, target);
+                DOTween.Lerp, target);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return DOTween.Create(() => target.localPosition, value => target.localPosition = value, endValue,
-                duration, (a, b, p) => a + (b - a) * p, target);
+                duration, DOTween.Lerp, target);
         }
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration,
@@ -154,22 +139,30 @@ namespace DG.Tweening
                 return DOTween.Create(Get, Set, Quaternion.Euler(endValue), duration, Quaternion.Slerp, target);
             if (mode == RotateMode.FastBeyond360)
                 return DOTween.Create(() => Get().eulerAngles, value => Set(Quaternion.Euler(value)), endValue,
-                    duration, (a, b, p) => a + (b - a) * p, target);
+                    duration, DOTween.Lerp, target);
             var start = Quaternion.identity;
-            return DOTween.Create(() =>
-            {
-                start = Get();
-                return 0f;
-            }, p =>
-            {
-                var add = Quaternion.Euler(endValue * p);
-                Set(mode == RotateMode.WorldAxisAdd ? add * start : start * add);
-            }, 1f, duration, Lerp, target);
+            return Progress(() => start = Get(), p => Set(mode == RotateMode.WorldAxisAdd
+                ? Quaternion.Euler(endValue * p) * start : start * Quaternion.Euler(endValue * p)), duration, target);
         }
 
-        private static float Lerp(float a, float b, float p)
+        // A 0 to 1 tween that calls begin when it starts.
+        private static Tweener Progress(Action begin, Action<float> apply, float duration, Object target)
         {
-            return a + (b - a) * p;
+            return DOTween.Create(() =>
+            {
+                begin();
+                return 0f;
+            }, apply, 1f, duration, DOTween.Lerp, target);
+        }
+
+        private static Tweener Fade(Func<Color> get, Action<Color> set, float endValue, float duration, Object target)
+        {
+            return DOTween.Create(() => get().a, a =>
+            {
+                var color = get();
+                color.a = a;
+                set(color);
+            }, endValue, duration, DOTween.Lerp, target);
         }
     }
 }

@@ -7,20 +7,9 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum LoopType
-    {
-        Restart,
-        Yoyo,
-        Incremental
-    }
+    public enum LoopType { Restart, Yoyo, Incremental }
 
-    public enum RotateMode
-    {
-        Fast,
-        FastBeyond360,
-        WorldAxisAdd,
-        LocalAxisAdd
-    }
+    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 
     // Families of three (In, Out, InOut) follow Linear; Eases.Evaluate relies on this order.
     public enum Ease

@@ -51,24 +51,16 @@ namespace UnityEngine
 
         internal abstract Shape World();
 
-        internal Vector2[] ToWorld(Vector2[] local)
-        {
-            var world = new Vector2[local.Length];
-            for (var i = 0; i < local.Length; i++)
-            {
-                world[i] = transform.TransformPoint(local[i] + offset);
-            }
-            return world;
-        }
+        internal Vector2[] ToWorld(Vector2[] local) =>
+            Array.ConvertAll(local, p => (Vector2)transform.TransformPoint(p + offset));
+
+        internal static Vector2[] Copy(Vector2[] points) => points == null ? new Vector2[0] : (Vector2[])points.Clone();
 
         public bool OverlapPoint(Vector2 point)
         {
             var s = World();
-            if (s.Points == null)
-            {
-                return (point - s.Center).sqrMagnitude <= s.Radius * s.Radius;
-            }
-            return s.Closed ? Physics2D.Inside(s.Points, point) : Physics2D.DistanceTo(s, point) <= 1E-04f;
+            return s.Points == null ? (point - s.Center).sqrMagnitude <= s.Radius * s.Radius
+                : s.Closed ? Physics2D.Inside(s.Points, point) : Physics2D.DistanceTo(s, point) <= 1E-04f;
         }
 
         public int OverlapCollider(ContactFilter2D contactFilter, Collider2D[] results) =>
@@ -82,11 +74,8 @@ namespace UnityEngine
         internal override Shape World()
         {
             var scale = transform.lossyScale;
-            return new Shape
-            {
-                Center = transform.TransformPoint(offset),
-                Radius = radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y))
-            };
+            var r = radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y));
+            return new Shape { Center = transform.TransformPoint(offset), Radius = r };
         }
     }
 
@@ -96,8 +85,8 @@ namespace UnityEngine
 
         public Vector2[] points
         {
-            get => (Vector2[])_points.Clone();
-            set => _points = value == null ? new Vector2[0] : (Vector2[])value.Clone();
+            get => Copy(_points);
+            set => _points = Copy(value);
         }
 
         internal override Shape World() => new Shape { Points = ToWorld(_points), Closed = true };
@@ -109,8 +98,8 @@ namespace UnityEngine
 
         public Vector2[] points
         {
-            get => (Vector2[])_points.Clone();
-            set => _points = value == null ? new Vector2[0] : (Vector2[])value.Clone();
+            get => Copy(_points);
+            set => _points = Copy(value);
         }
 
         internal override Shape World() => new Shape { Points = ToWorld(_points) };
@@ -118,13 +107,18 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
+        private static readonly List<(Vector2, Vector2, Collider2D)> NoWalls = new List<(Vector2, Vector2, Collider2D)>();
+
         public Vector2 velocity;
+        /// <summary>
+        /// Degrees per second about z.
+        /// </summary>
         public float angularVelocity;
         public float mass = 1;
         public float gravityScale = 1;
         public float drag;
         /// <summary>
-        /// Moment of inertia per unit of mass.
+        /// Moment of inertia per unit of mass, about the body's position.
         /// </summary>
         public float inertia = 1;
 
@@ -133,9 +127,6 @@ namespace UnityEngine
             velocity += force / mass * Factor(mode);
         }
 
-        /// <summary>
-        /// The linear part as AddForce, plus the torque about the body's position into angularVelocity (degrees/s).
-        /// </summary>
         public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode = ForceMode2D.Force)
         {
             AddForce(force, mode);
@@ -145,68 +136,44 @@ namespace UnityEngine
 
         private static float Factor(ForceMode2D mode) => mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime;
 
+        /// <summary>
+        /// Gravity, drag and motion; a solid circle collider on the body moves in steps of at most half its radius,
+        /// reflecting its velocity off every wall segment it touches and being pushed back out.
+        /// </summary>
         internal void Step(float dt, List<(Vector2 a, Vector2 b, Collider2D owner)> walls)
         {
-            velocity += Physics2D.gravity * gravityScale * dt;
-            velocity *= 1 / (1 + drag * dt);
+            velocity = (velocity + Physics2D.gravity * gravityScale * dt) / (1 + drag * dt);
             var circle = GetComponent<CircleCollider2D>();
-            if (circle != null && (!circle.enabled || circle.isTrigger))
-            {
-                circle = null;
-            }
-            var steps = 1;
-            if (circle != null)
-            {
-                var radius = circle.World().Radius;
-                steps = Math.Clamp((int)Math.Ceiling((velocity * dt).magnitude / Math.Max(radius * 0.5f, 1E-03f)), 1, 100);
-            }
+            var solid = circle != null && circle.enabled && !circle.isTrigger;
+            var steps = solid ? Math.Clamp((int)Math.Ceiling((velocity * dt).magnitude / Math.Max(circle.World().Radius / 2, 1E-03f)), 1, 100) : 1;
             for (var i = 0; i < steps; i++)
             {
                 Move(velocity * (dt / steps));
-                if (circle != null)
+                foreach (var (a, b, owner) in solid ? walls : NoWalls)
                 {
-                    Bounce(circle, walls);
+                    var s = circle.World();
+                    var d = s.Center - Physics2D.Closest(a, b, s.Center);
+                    var dist = d.magnitude;
+                    if (dist >= s.Radius || owner.gameObject == gameObject)
+                    {
+                        continue;
+                    }
+                    var n = dist > 1E-06f ? d / dist : new Vector2(a.y - b.y, b.x - a.x).normalized;
+                    n = dist <= 1E-06f && Vector2.Dot(velocity, n) > 0 ? -n : n;
+                    velocity -= n * (2 * Math.Min(Vector2.Dot(velocity, n), 0));
+                    Move(n * (s.Radius - dist));
                 }
             }
-            transform.rotation = Quaternion.Euler(0, 0, angularVelocity * dt) * transform.rotation;
+            if (angularVelocity != 0)
+            {
+                transform.rotation = Quaternion.Euler(0, 0, angularVelocity * dt) * transform.rotation;
+            }
         }
 
         private void Move(Vector2 delta)
         {
             var p = transform.position;
             transform.position = new Vector3(p.x + delta.x, p.y + delta.y, p.z);
-        }
-
-        /// <summary>
-        /// Reflects the velocity about the normal of every wall segment the circle touches and pushes it out.
-        /// </summary>
-        private void Bounce(CircleCollider2D circle, List<(Vector2 a, Vector2 b, Collider2D owner)> walls)
-        {
-            foreach (var (a, b, owner) in walls)
-            {
-                if (owner.gameObject == gameObject)
-                {
-                    continue;
-                }
-                var s = circle.World();
-                var d = s.Center - Physics2D.Closest(a, b, s.Center);
-                var dist = d.magnitude;
-                if (dist >= s.Radius)
-                {
-                    continue;
-                }
-                var n = dist > 1E-06f ? d / dist : new Vector2(a.y - b.y, b.x - a.x).normalized;
-                if (dist <= 1E-06f && Vector2.Dot(velocity, n) > 0)
-                {
-                    n = -n;
-                }
-                var along = Vector2.Dot(velocity, n);
-                if (along < 0)
-                {
-                    velocity -= n * (2 * along);
-                }
-                Move(n * (s.Radius - dist));
-            }
         }
     }
 
@@ -221,11 +188,8 @@ namespace UnityEngine
             var count = 0;
             foreach (var other in Colliders())
             {
-                if (count >= results.Length)
-                {
-                    break;
-                }
-                if (!ReferenceEquals(other, collider) && contactFilter.Accepts(other) && Overlap(shape, other.World()))
+                if (count < results.Length && !ReferenceEquals(other, collider) && contactFilter.Accepts(other)
+                    && Overlap(shape, other.World()))
                 {
                     results[count++] = other;
                 }
@@ -234,39 +198,26 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Sweeps a circle from origin along direction and returns the first collider on the layer mask it touches.
+        /// Sweeps a circle from origin along direction; the first collider on the layer mask that it touches.
         /// </summary>
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity,
-            int layerMask = -5)
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction,
+            float distance = float.PositiveInfinity, int layerMask = -5)
         {
             var dir = direction.normalized;
             var hit = new RaycastHit2D { distance = float.PositiveInfinity };
             foreach (var c in Colliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0)
+                var s = c.World();
+                if ((layerMask & (1 << c.gameObject.layer)) == 0 || s.Points != null && s.Points.Length == 0)
                 {
                     continue;
                 }
-                var s = c.World();
-                float t;
-                Vector2 point;
-                if (s.Points == null)
-                {
-                    t = RayCircle(origin, dir, s.Center, s.Radius + radius);
-                    point = s.Center + (origin + dir * t - s.Center).normalized * s.Radius;
-                }
-                else
-                {
-                    t = s.Closed && Inside(s.Points, origin) ? 0 : float.PositiveInfinity;
-                    for (var i = 0; i < s.Segments && t > 0; i++)
-                    {
-                        t = Math.Min(t, RayCapsule(origin, dir, s.A(i), s.B(i), radius));
-                    }
-                    point = origin + dir * t;
-                    point = s.Closed && t == 0 ? point : Closest(Nearest(s, point), point);
-                }
+                var t = s.Points == null ? RayCircle(origin, dir, s.Center, s.Radius + radius) : March(origin, dir, radius, distance, s);
                 if (t <= distance && t < hit.distance)
                 {
+                    var at = origin + dir * t;
+                    var point = s.Points == null ? s.Center + (at - s.Center).normalized * s.Radius
+                        : s.Closed && Inside(s.Points, at) ? at : Nearest(s, at);
                     hit = new RaycastHit2D { collider = c, point = point, distance = t };
                 }
             }
@@ -274,20 +225,18 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One fixed step: gravity and motion of the bodies, bounces off edge colliders, then trigger-enter messages.
+        /// One fixed step: the bodies move and bounce off solid edge colliders, then trigger-enter messages go out for
+        /// the pairs (one of them a trigger) that overlap now but did not on the step before.
         /// </summary>
         internal static void Simulate(float dt)
         {
             var walls = new List<(Vector2, Vector2, Collider2D)>();
             foreach (var c in Colliders())
             {
-                if (c is EdgeCollider2D && !c.isTrigger)
+                var s = c.World();
+                for (var i = 0; c is EdgeCollider2D && !c.isTrigger && i < s.Segments; i++)
                 {
-                    var s = c.World();
-                    for (var i = 0; i < s.Segments; i++)
-                    {
-                        walls.Add((s.A(i), s.B(i), c));
-                    }
+                    walls.Add((s.A(i), s.B(i), c));
                 }
             }
             foreach (var go in Engine.SceneObjects)
@@ -341,8 +290,7 @@ namespace UnityEngine
         {
             if (a.Points == null && b.Points == null)
             {
-                var r = a.Radius + b.Radius;
-                return (a.Center - b.Center).sqrMagnitude <= r * r;
+                return (a.Center - b.Center).magnitude <= a.Radius + b.Radius;
             }
             if (a.Points == null)
             {
@@ -387,33 +335,26 @@ namespace UnityEngine
             return inside;
         }
 
-        internal static float DistanceTo(Shape s, Vector2 p) => s.Segments == 0
-            ? (s.Points.Length == 1 ? (p - s.Points[0]).magnitude : float.PositiveInfinity)
-            : (p - Closest(Nearest(s, p), p)).magnitude;
+        internal static float DistanceTo(Shape s, Vector2 p) => s.Points.Length == 0 ? float.PositiveInfinity : (p - Nearest(s, p)).magnitude;
 
-        private static (Vector2, Vector2) Nearest(Shape s, Vector2 p)
+        /// <summary>
+        /// The point of the outline (or chain) nearest to p.
+        /// </summary>
+        private static Vector2 Nearest(Shape s, Vector2 p)
         {
-            var best = (s.Points[0], s.Points[0]);
-            var bestDistance = float.PositiveInfinity;
+            var best = s.Points[0];
             for (var i = 0; i < s.Segments; i++)
             {
-                var d = (p - Closest(s.A(i), s.B(i), p)).sqrMagnitude;
-                if (d < bestDistance)
-                {
-                    bestDistance = d;
-                    best = (s.A(i), s.B(i));
-                }
+                var q = Closest(s.A(i), s.B(i), p);
+                best = (p - q).sqrMagnitude < (p - best).sqrMagnitude ? q : best;
             }
             return best;
         }
 
-        private static Vector2 Closest((Vector2 a, Vector2 b) segment, Vector2 p) => Closest(segment.a, segment.b, p);
-
         internal static Vector2 Closest(Vector2 a, Vector2 b, Vector2 p)
         {
             var e = b - a;
-            var len = e.sqrMagnitude;
-            return len < 1E-12f ? a : a + e * Mathf.Clamp01(Vector2.Dot(p - a, e) / len);
+            return e.sqrMagnitude < 1E-12f ? a : a + e * Mathf.Clamp01(Vector2.Dot(p - a, e) / e.sqrMagnitude);
         }
 
         private static float Cross(Vector2 a, Vector2 b) => a.x * b.y - a.y * b.x;
@@ -434,42 +375,35 @@ namespace UnityEngine
             var m = o - c;
             var b = Vector2.Dot(m, d);
             var k = m.sqrMagnitude - r * r;
-            if (k <= 0)
-            {
-                return 0;
-            }
             var disc = b * b - k;
-            return b > 0 || disc < 0 ? float.PositiveInfinity : -b - Mathf.Sqrt(disc);
+            return k <= 0 ? 0 : b > 0 || disc < 0 ? float.PositiveInfinity : -b - Mathf.Sqrt(disc);
         }
 
         /// <summary>
-        /// Distance along a unit ray to the first touch of the capsule of radius r around segment ab.
+        /// Distance along a unit ray at which a circle first touches an outline: steps of a quarter radius, then
+        /// halving between the last miss and the first touch.
         /// </summary>
-        private static float RayCapsule(Vector2 o, Vector2 d, Vector2 a, Vector2 b, float r)
+        private static float March(Vector2 o, Vector2 d, float r, float distance, Shape s)
         {
-            if ((o - Closest(a, b, o)).sqrMagnitude <= r * r)
+            var probe = new Shape { Center = o, Radius = r };
+            var step = Math.Max(r / 4, 1E-03f);
+            for (float lo = 0, t = 0; ; lo = t, t = Math.Min(t + step, distance))
             {
-                return 0;
-            }
-            var t = Math.Min(RayCircle(o, d, a, r), RayCircle(o, d, b, r));
-            var e = b - a;
-            var n = new Vector2(-e.y, e.x).normalized * r;
-            foreach (var side in new[] { n, -n })
-            {
-                var p = a + side;
-                var denom = Cross(d, e);
-                if (Math.Abs(denom) < 1E-12f)
+                probe.Center = o + d * t;
+                if (Overlap(probe, s))
                 {
-                    continue;
+                    for (var i = 0; i < 12 && t > 0; i++)
+                    {
+                        probe.Center = o + d * ((lo + t) / 2);
+                        (lo, t) = Overlap(probe, s) ? (lo, (lo + t) / 2) : ((lo + t) / 2, t);
+                    }
+                    return t;
                 }
-                var along = Cross(p - o, e) / denom;
-                var s = Cross(p - o, d) / denom;
-                if (along >= 0 && s >= 0 && s <= 1)
+                if (t >= distance || t >= 1000 || d == Vector2.zero)
                 {
-                    t = Math.Min(t, along);
+                    return float.PositiveInfinity;
                 }
             }
-            return t;
         }
 
         private sealed class PairComparer : IEqualityComparer<(Collider2D, Collider2D)>

@@ -1,0 +1,143 @@
+using System.Linq;
+using Player;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's jobs, started by the Launcher and played through the example's driver.
+    /// </summary>
+    public class GameTests : EngineTest
+    {
+        private static GameObject Find(string name) =>
+            Engine.SceneObjects.LastOrDefault(o => o.name == name && o.activeInHierarchy);
+
+        private static Driver StartLevel(int level)
+        {
+            PlayerPrefs.SetInt("PlayerLevel", level);
+            var driver = new Driver();
+            driver.Click("Start");
+            driver.Wait(3);
+            return driver;
+        }
+
+        /// <summary>
+        /// Stops a ball where the test wants it.
+        /// </summary>
+        private static void Hold(string name, Vector2 position)
+        {
+            var ball = Find(name);
+            ball.transform.position = position;
+            ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        }
+
+        private static float Progress => Find("Bar").GetComponent<Image>().fillAmount;
+
+        [Fact]
+        public void MenuShowsTheSavedSoundIconAndTheSwitchIsKept()
+        {
+            var driver = new Driver();
+            Assert.NotNull(Find("Start"));
+            Assert.NotNull(Find("Sound"));
+            Assert.Null(Find("Mute"));
+
+            driver.Click("SwitchAudio");
+            Assert.NotNull(Find("Mute"));
+            Assert.Null(Find("Sound"));
+            Assert.Equal(0, AudioListener.volume);
+
+            PlayerPrefs.Reload();
+            new Driver();
+            Assert.NotNull(Find("Mute"));
+            Assert.Equal(0, AudioListener.volume);
+        }
+
+        [Fact]
+        public void PauseAndResumeReachAnalytics()
+        {
+            var driver = new Driver();
+            driver.Wait(0.1f);
+            driver.Execute("pause");
+            driver.Execute("resume");
+
+            Assert.Equal(2, Output.Split("[Facebook] ActivateApp").Length - 1);
+        }
+
+        [Fact]
+        public void StartingALevelShowsTheBoardTheBallsAndTheQuest()
+        {
+            StartLevel(2);
+
+            Assert.Contains("[Analytics] CustomEvent Start Level=2", Output);
+            Assert.Null(Find("MainMenuWindow(Clone)"));
+            Assert.NotNull(Find("Desk"));
+            Assert.NotNull(Find("Ball(Clone)"));
+            Assert.NotNull(Find("PowerupBlue(Clone)"));
+            var hud = Find("HudWindow(Clone)").GetComponent<Assets.Scripts.Widgets.HudWidget>();
+            Assert.Equal(hud.Blue, hud.Quests[0].Back.color);
+            Assert.Equal(hud.Green, hud.Quests[1].Back.color);
+            Assert.False(hud.Quests[2].gameObject.activeSelf);
+            Assert.Equal(0.2f * hud.TargetParent.sizeDelta.x, hud.Target.anchoredPosition.x, 3);
+        }
+
+        [Fact]
+        public void ATouchSkipsTheBanner()
+        {
+            PlayerPrefs.SetInt("PlayerLevel", 2);
+            var driver = new Driver();
+            driver.Click("Start");
+            driver.Wait(0.2f);
+            Assert.Equal("2", Find("Level").GetComponent<Text>().text);
+            Assert.Null(Find("Desk"));
+
+            driver.Click("Control");
+            Assert.NotNull(Find("Desk"));
+        }
+
+        [Fact]
+        public void EveryFifthLevelsBannerReadsBoss()
+        {
+            PlayerPrefs.SetInt("PlayerLevel", 5);
+            var driver = new Driver();
+            driver.Click("Start");
+            driver.Wait(0.5f);
+
+            Assert.Equal("Boss!", Find("Level").GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void TheTutorialShowsTheCutUntilTheFirstCut()
+        {
+            var driver = StartLevel(1);
+            var finger = Find("Finger");
+            var before = finger.transform.position;
+            driver.Wait(0.5f);
+            Assert.NotEqual(before, finger.transform.position);
+            Assert.NotNull(Find("TutorialLine(Clone)"));
+
+            driver.Swipe(new Vector2(0, -3), new Vector2(0, 3), 0.3f);
+            Assert.Null(Find("Finger"));
+            Assert.Null(Find("TutorialLine(Clone)"));
+        }
+
+        [Fact]
+        public void ACutDropsThePieceWithoutThePlainBall()
+        {
+            var driver = StartLevel(1);
+            Hold("Ball(Clone)", new Vector2(-1, 0));
+            driver.Swipe(new Vector2(0, -3), new Vector2(0, 3), 0.3f);
+            driver.Wait(0.5f);
+
+            Assert.Equal(0.5f, Progress, 2);
+            var pieces = Engine.SceneObjects.Where(o => o.name == "Desk").ToList();
+            Assert.Equal(2, pieces.Count);
+            Assert.Contains(pieces, p => p.transform.parent != null && p.transform.parent.GetComponent<Rigidbody2D>().velocity.y < 0);
+            Assert.Contains(pieces, p => p.transform.position == Vector3.zero);
+
+            driver.Wait(3);
+            Assert.Single(Engine.SceneObjects, o => o.name == "Desk");
+        }
+    }
+}
