@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Scripts.Widgets;
 using Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -75,7 +76,7 @@ namespace Game.Tests
             Assert.NotNull(Find("Desk"));
             Assert.NotNull(Find("Ball(Clone)"));
             Assert.NotNull(Find("PowerupBlue(Clone)"));
-            var hud = Find("HudWindow(Clone)").GetComponent<Assets.Scripts.Widgets.HudWidget>();
+            var hud = Find("HudWindow(Clone)").GetComponent<HudWidget>();
             Assert.Equal(hud.Blue, hud.Quests[0].Back.color);
             Assert.Equal(hud.Green, hud.Quests[1].Back.color);
             Assert.False(hud.Quests[2].gameObject.activeSelf);
@@ -138,6 +139,106 @@ namespace Game.Tests
 
             driver.Wait(3);
             Assert.Single(Engine.SceneObjects, o => o.name == "Desk");
+        }
+    
+        [Fact]
+        public void PowerUpsInTheFallenPieceFlyToTheNextQuestSlot()
+        {
+            var driver = StartLevel(2);
+            Hold("Ball(Clone)", new Vector2(1.5f, 0));
+            Hold("PowerupBlue(Clone)", new Vector2(-1.5f, 0));
+            driver.Swipe(new Vector2(-0.5f, -3), new Vector2(-0.5f, 3), 0.3f);
+
+            Assert.Null(Find("PowerupBlue(Clone)"));
+            var fx = Find("PowerUpFxBlue(Clone)");
+            var slot = Find("HudWindow(Clone)").GetComponent<HudWidget>().Quests[0];
+            Assert.True(slot.ParticleSystem.gameObject.activeSelf);
+            var target = Find("Camera(Clone)").GetComponent<Camera>().ScreenToWorldPoint(slot.transform.position);
+            var distance = Vector2.Distance(fx.transform.position, target);
+            driver.Wait(0.3f);
+            Assert.True(Vector2.Distance(fx.transform.position, target) < distance);
+            driver.Wait(1);
+            Assert.True(fx == null);
+            Assert.DoesNotContain("CustomEvent Fail", Output);
+        }
+
+        [Fact]
+        public void CuttingThroughABallFailsBackToTheMenu()
+        {
+            var driver = StartLevel(2);
+            Hold("Ball(Clone)", new Vector2(-1, 0));
+            Hold("PowerupBlue(Clone)", new Vector2(1.5f, 1.5f));
+            driver.Swipe(new Vector2(-1, -3), new Vector2(-1, 3), 0.3f);
+
+            Assert.Contains("[Analytics] CustomEvent Fail Square=1.0, Level=2, BallsCount=2", Output);
+            Assert.True(Time.timeScale < 1);
+            driver.Wait(1.5f);
+            Assert.NotNull(Find("Start"));
+            Assert.Null(Find("Desk"));
+            Assert.Null(Find("Ball(Clone)"));
+            Assert.Equal(1, Time.timeScale);
+        }
+
+        [Fact]
+        public void APowerUpOutOfTheQuestsOrderShowsTheCrossAndFails()
+        {
+            var driver = StartLevel(4);
+            Hold("Ball(Clone)", new Vector2(1.5f, 0));
+            Hold("PowerupRed(Clone)", new Vector2(1.5f, 1.5f));
+            Hold("PowerupBlue(Clone)", new Vector2(-1.5f, 0));
+            driver.Swipe(new Vector2(-0.5f, -3), new Vector2(-0.5f, 3), 0.3f);
+            driver.Wait(1.7f);
+
+            Assert.True(Find("HudWindow(Clone)").GetComponent<HudWidget>().Quests[0].Cancel.activeSelf);
+            driver.Wait(1);
+            Assert.NotNull(Find("Start"));
+            Assert.Equal(4, PlayerPrefs.GetInt("PlayerLevel"));
+        }
+
+        [Fact]
+        public void BelowTheTargetTheRestFillsTheBoardAndTheLastPassNeedsTheWholeQuest()
+        {
+            var driver = StartLevel(2);
+            Hold("Ball(Clone)", new Vector2(1.5f, 1.5f));
+            Hold("PowerupBlue(Clone)", new Vector2(-1.5f, 0));
+            driver.Swipe(new Vector2(-0.5f, -3), new Vector2(-0.5f, 3), 0.3f);
+            driver.Swipe(new Vector2(0.8f, -3), new Vector2(0.8f, 3), 0.3f);
+            driver.Swipe(new Vector2(-2.7f, 0.8f), new Vector2(2.7f, 0.8f), 0.3f);
+            driver.Wait(1.5f);
+
+            var board = Engine.SceneObjects.Single(o => o.name == "Desk" && o.transform.parent == null);
+            Assert.Equal(5, board.GetComponent<Renderer>().bounds.size.x, 2);
+            Assert.Equal(5, board.GetComponent<Renderer>().bounds.size.y, 2);
+            Assert.Equal(1, Progress, 2);
+
+            Hold("Ball(Clone)", new Vector2(1.5f, 1.5f));
+            Hold("PowerupGreen(Clone)", new Vector2(2, 2));
+            driver.Swipe(new Vector2(0.8f, -3), new Vector2(0.8f, 3), 0.3f);
+            driver.Swipe(new Vector2(-2.7f, 0.8f), new Vector2(2.7f, 0.8f), 0.3f);
+            driver.Wait(1.5f);
+            Assert.NotNull(Find("Start"));
+            Assert.DoesNotContain("CustomEvent Win", Output);
+        }
+
+        [Fact]
+        public void TheLastCutWithTheQuestDoneWinsAndTheNextLevelStarts()
+        {
+            var driver = StartLevel(1);
+            Hold("Ball(Clone)", new Vector2(-1, 0));
+            driver.Swipe(new Vector2(0, -3), new Vector2(0, 3), 0.3f);
+            driver.Swipe(new Vector2(-0.5f, -3), new Vector2(-0.5f, 3), 0.3f);
+            driver.Swipe(new Vector2(-1.4f, 3), new Vector2(-1.4f, -3), 0.3f);
+
+            Assert.Contains("[Analytics] CustomEvent Win Level=1", Output);
+            driver.Wait(1.2f);
+            Assert.Equal(2, PlayerPrefs.GetInt("PlayerLevel"));
+            var level = Find("Level").GetComponent<Text>();
+            Assert.Equal("1", level.text);
+            driver.Wait(2.5f);
+            Assert.Equal("2", level.text);
+            driver.Wait(1.5f);
+            Assert.Null(Find("WinWindow(Clone)"));
+            Assert.NotNull(Find("PowerupBlue(Clone)"));
         }
     }
 }
