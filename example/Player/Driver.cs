@@ -155,6 +155,15 @@ namespace Player
             if (!(transform is RectTransform))
             {
                 line.Append(' ').Append(transform.position);
+                if (Quaternion.Angle(transform.rotation, Quaternion.identity) > 0.1f)
+                {
+                    line.Append(" facing ").Append((Vector2)transform.forward);
+                }
+                var sprite = transform.GetComponent<SpriteRenderer>();
+                if (sprite != null && sprite.color.a > 0 && (sprite.color.r < 1 || sprite.color.g < 1 || sprite.color.b < 1))
+                {
+                    line.Append(Hex(sprite.color));
+                }
             }
             foreach (var graphic in transform.GetComponents<Graphic>().Where(g => g.enabled))
             {
@@ -173,7 +182,7 @@ namespace Player
                 }
                 else if (c.r < 1 || c.g < 1 || c.b < 1)
                 {
-                    line.Append($" #{(int)(c.r * 255):X2}{(int)(c.g * 255):X2}{(int)(c.b * 255):X2}");
+                    line.Append(Hex(c));
                 }
             }
             text.AppendLine(line.ToString());
@@ -185,6 +194,8 @@ namespace Player
                 }
             }
         }
+
+        private static string Hex(Color c) => $" #{(int)(c.r * 255):X2}{(int)(c.g * 255):X2}{(int)(c.b * 255):X2}";
 
         private static bool Contains(RectTransform rect, Vector2 point)
         {
