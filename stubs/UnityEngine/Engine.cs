@@ -345,8 +345,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
 
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
 
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
@@ -377,19 +375,12 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) =>
             Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : defaultValue;
 
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
-
         public static string GetString(string key, string defaultValue = "") =>
             Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
 
         public static void SetInt(string key, int value) => Values[key] = JsonSerializer.SerializeToElement(value);
 
-        public static void SetFloat(string key, float value) => Values[key] = JsonSerializer.SerializeToElement(value);
-
         public static void SetString(string key, string value) => Values[key] = JsonSerializer.SerializeToElement(value);
-
-        public static void DeleteKey(string key) => Values.Remove(key);
 
         public static void DeleteAll() => Values.Clear();
 

@@ -383,8 +383,6 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public int childCount => Children.Count;
-
         public Transform GetChild(int index) => Children[index];
 
         public Transform Find(string childName) => Children.FirstOrDefault(c => c.name == childName);
@@ -426,17 +424,9 @@ namespace UnityEngine
             set => rotation = Quaternion.Euler(value);
         }
 
-        public Vector3 localEulerAngles
-        {
-            get => localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
-        }
-
         public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 point)
         {
@@ -450,8 +440,6 @@ namespace UnityEngine
             var unrotated = Quaternion.Inverse(localRotation) * (inParent - localPosition);
             return new Vector3(unrotated.x / localScale.x, unrotated.y / localScale.y, unrotated.z / localScale.z);
         }
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
         /// <summary>
         /// Turns about an axis in the transform's own space.

@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public float orthographicSize = 5;
         public float farClipPlane = 1000;
-        public float nearClipPlane = 0.3f;
         public Color backgroundColor;
         public RenderTexture targetTexture;
         public DepthTextureMode depthTextureMode;
@@ -106,10 +105,6 @@ namespace UnityEngine
 
         public void SetFloat(string property, float value) => _properties[property] = value;
 
-        public float GetFloat(string property) => _properties.TryGetValue(property, out var v) ? (float)v : 0;
-
-        public void SetColor(string property, Color value) => _properties[property] = value;
-
         public void SetTextureOffset(string property, Vector2 offset) => _properties[property + "_ST"] = offset;
 
         public Vector2 GetTextureOffset(string property) => _properties.TryGetValue(property + "_ST", out var v) ? (Vector2)v : Vector2.zero;
@@ -146,12 +141,6 @@ namespace UnityEngine
         public Bounds localBounds;
         private Material _material;
         private bool _ownMaterial;
-
-        public Material sharedMaterial
-        {
-            get => _material;
-            set => _material = value;
-        }
 
         /// <summary>
         /// The first read gives this renderer its own copy of the shared material.
@@ -205,8 +194,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         private Vector3[] _positions = new Vector3[0];
-
-        public int positionCount => _positions.Length;
 
         public void SetPositions(Vector3[] positions) => _positions = (Vector3[])positions.Clone();
 
