@@ -9,16 +9,6 @@ namespace Game.Tests
 {
     public class BossTests : EngineTest
     {
-        private static GameObject Find(string name) =>
-            Engine.SceneObjects.LastOrDefault(o => o.name == name && o.activeInHierarchy);
-
-        private static void Hold(string name, Vector2 position)
-        {
-            var ball = Find(name);
-            ball.transform.position = position;
-            ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-        }
-
         private static BossShieldElementBehaviour[] Shield =>
             Find("ShieldRoot").transform.Cast<Transform>().Select(t => t.GetComponent<BossShieldElementBehaviour>()).ToArray();
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameAnalyticsSDK;
 using UnityEngine;
 using Xunit;
@@ -30,6 +31,19 @@ namespace Game.Tests
         }
 
         protected string Output => _console.ToString();
+
+        protected static GameObject Find(string name) =>
+            Engine.SceneObjects.LastOrDefault(o => o.name == name && o.activeInHierarchy);
+
+        /// <summary>
+        /// Stops a ball where the test wants it.
+        /// </summary>
+        protected static void Hold(string name, Vector2 position)
+        {
+            var ball = Find(name);
+            ball.transform.position = position;
+            ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        }
 
         public void Dispose()
         {

@@ -12,9 +12,6 @@ namespace Game.Tests
     /// </summary>
     public class GameTests : EngineTest
     {
-        private static GameObject Find(string name) =>
-            Engine.SceneObjects.LastOrDefault(o => o.name == name && o.activeInHierarchy);
-
         private static Driver StartLevel(int level)
         {
             PlayerPrefs.SetInt("PlayerLevel", level);
@@ -22,16 +19,6 @@ namespace Game.Tests
             driver.Click("Start");
             driver.Wait(3);
             return driver;
-        }
-
-        /// <summary>
-        /// Stops a ball where the test wants it.
-        /// </summary>
-        private static void Hold(string name, Vector2 position)
-        {
-            var ball = Find(name);
-            ball.transform.position = position;
-            ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         }
 
         private static float Progress => Find("Bar").GetComponent<Image>().fillAmount;
