@@ -155,7 +155,7 @@ namespace Player
             if (!(transform is RectTransform))
             {
                 line.Append(' ').Append(transform.position);
-                if (Quaternion.Angle(transform.rotation, Quaternion.identity) > 0.1f)
+                if (((Vector2)transform.forward).magnitude > 0.01f)
                 {
                     line.Append(" facing ").Append((Vector2)transform.forward);
                 }
