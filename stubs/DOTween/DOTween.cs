@@ -118,14 +118,8 @@ namespace DG.Tweening
                     return 1f - MathF.Cos(p * MathF.PI / 2f);
                 case 1:
                     return p * p;
-                case 2:
-                    return p * p * p;
-                case 3:
-                    return p * p * p * p;
-                case 4:
-                    return p <= 0f ? 0f : MathF.Pow(2f, 10f * (p - 1f));
                 default:
-                    return p * p * (2.70158f * p - 1.70158f);
+                    return p * p * p;
             }
         }
     }

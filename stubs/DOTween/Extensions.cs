@@ -137,12 +137,8 @@ namespace DG.Tweening
 
             if (mode == RotateMode.Fast)
                 return DOTween.Create(Get, Set, Quaternion.Euler(endValue), duration, Quaternion.Slerp, target);
-            if (mode == RotateMode.FastBeyond360)
-                return DOTween.Create(() => Get().eulerAngles, value => Set(Quaternion.Euler(value)), endValue,
-                    duration, DOTween.Lerp, target);
-            var start = Quaternion.identity;
-            return Progress(() => start = Get(), p => Set(mode == RotateMode.WorldAxisAdd
-                ? Quaternion.Euler(endValue * p) * start : start * Quaternion.Euler(endValue * p)), duration, target);
+            return DOTween.Create(() => Get().eulerAngles, value => Set(Quaternion.Euler(value)), endValue,
+                duration, DOTween.Lerp, target);
         }
 
         // A 0 to 1 tween that calls begin when it starts.

@@ -7,9 +7,9 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, FastBeyond360 }
 
     // Families of three (In, Out, InOut) follow Linear; Eases.Evaluate relies on this order.
     public enum Ease
@@ -18,10 +18,7 @@ namespace DG.Tweening
         Linear,
         InSine, OutSine, InOutSine,
         InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart,
-        InExpo, OutExpo, InOutExpo,
-        InBack, OutBack, InOutBack
+        InCubic, OutCubic, InOutCubic
     }
 
     public abstract class Tween
@@ -170,8 +167,6 @@ namespace DG.Tweening
             }
             Map(t, out var loop, out var position);
             var progress = _duration > 0f ? Eases.Evaluate(EaseType, position / _duration) : 1f;
-            if (LoopType == LoopType.Incremental)
-                progress += loop;
             _setter(_lerp(_start, _end, progress));
         }
 
@@ -217,7 +212,7 @@ namespace DG.Tweening
             return Insert(_lastStart, tween);
         }
 
-        public Sequence Insert(float atPosition, Tween tween)
+        private Sequence Insert(float atPosition, Tween tween)
         {
             tween.Parent = this;
             if (tween.Loops < 0)

@@ -116,7 +116,6 @@ namespace UnityEngine
         public float angularVelocity;
         public float mass = 1;
         public float gravityScale = 1;
-        public float drag;
         /// <summary>
         /// Moment of inertia per unit of mass, about the body's position.
         /// </summary>
@@ -137,12 +136,12 @@ namespace UnityEngine
         private static float Factor(ForceMode2D mode) => mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime;
 
         /// <summary>
-        /// Gravity, drag and motion; a solid circle collider on the body moves in steps of at most half its radius,
+        /// Gravity and motion; a solid circle collider on the body moves in steps of at most half its radius,
         /// reflecting its velocity off every wall segment it touches and being pushed back out.
         /// </summary>
         internal void Step(float dt, List<(Vector2 a, Vector2 b, Collider2D owner)> walls)
         {
-            velocity = (velocity + Physics2D.gravity * gravityScale * dt) / (1 + drag * dt);
+            velocity += Physics2D.gravity * gravityScale * dt;
             var circle = GetComponent<CircleCollider2D>();
             var solid = circle != null && circle.enabled && !circle.isTrigger;
             var steps = solid ? Math.Clamp((int)Math.Ceiling((velocity * dt).magnitude / Math.Max(circle.World().Radius / 2, 1E-03f)), 1, 100) : 1;
