@@ -166,12 +166,17 @@ namespace Game.Tests
             Assert.Equal(1, Time.timeScale);
         }
 
-        [Fact]
-        public void APowerUpOutOfTheQuestsOrderShowsTheCrossAndFails()
+        /// <summary>
+        /// Level 4 wants red, then blue, each on its own: blue first breaks the order, both at once the group size.
+        /// </summary>
+        [Theory]
+        [InlineData(1.5f)]
+        [InlineData(-2)]
+        public void APowerUpOutOfTheQuestsOrderShowsTheCrossAndFails(float redX)
         {
             var driver = StartLevel(4);
             Hold("Ball(Clone)", new Vector2(1.5f, 0));
-            Hold("PowerupRed(Clone)", new Vector2(1.5f, 1.5f));
+            Hold("PowerupRed(Clone)", new Vector2(redX, 1.5f));
             Hold("PowerupBlue(Clone)", new Vector2(-1.5f, 0));
             driver.Swipe(new Vector2(-0.5f, -3), new Vector2(-0.5f, 3), 0.3f);
             driver.Wait(1.7f);
