@@ -32,10 +32,7 @@ namespace Game.Tests
         [Fact]
         public void MatchingPowerUpsBreakTheShieldAndTheNextHitKillsTheBoss()
         {
-            PlayerPrefs.SetInt("PlayerLevel", 5);
-            var driver = new Driver();
-            driver.Click("Start");
-            driver.Wait(3);
+            var driver = StartLevel(5);
             Assert.Equal(new[] { BallType.Blue, BallType.Green }, Shield.Select(s => s.BallType));
             Hold("Ball(Clone)", new Vector2(2, 0));
             Hold("PowerupGreen(Clone)", new Vector2(-2, 0));

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using GameAnalyticsSDK;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +32,15 @@ namespace Game.Tests
         }
 
         protected string Output => _console.ToString();
+
+        protected static Driver StartLevel(int level)
+        {
+            PlayerPrefs.SetInt("PlayerLevel", level);
+            var driver = new Driver();
+            driver.Click("Start");
+            driver.Wait(3);
+            return driver;
+        }
 
         protected static GameObject Find(string name) =>
             Engine.SceneObjects.LastOrDefault(o => o.name == name && o.activeInHierarchy);

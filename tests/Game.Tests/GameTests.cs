@@ -12,15 +12,6 @@ namespace Game.Tests
     /// </summary>
     public class GameTests : EngineTest
     {
-        private static Driver StartLevel(int level)
-        {
-            PlayerPrefs.SetInt("PlayerLevel", level);
-            var driver = new Driver();
-            driver.Click("Start");
-            driver.Wait(3);
-            return driver;
-        }
-
         private static float Progress => Find("Bar").GetComponent<Image>().fillAmount;
 
         [Fact]
