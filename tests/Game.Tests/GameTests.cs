@@ -47,7 +47,7 @@ namespace Game.Tests
         [Fact]
         public void StartingALevelShowsTheBoardTheBallsAndTheQuest()
         {
-            StartLevel(2);
+            var driver = StartLevel(2);
 
             Assert.Contains("[Analytics] CustomEvent Start Level=2", Output);
             Assert.Null(Find("MainMenuWindow(Clone)"));
@@ -59,6 +59,14 @@ namespace Game.Tests
             Assert.Equal(hud.Green, hud.Quests[1].Back.color);
             Assert.False(hud.Quests[2].gameObject.activeSelf);
             Assert.Equal(0.2f * hud.TargetParent.sizeDelta.x, hud.Target.anchoredPosition.x, 3);
+
+            driver.Wait(5);
+            foreach (var ball in new[] { Find("Ball(Clone)"), Find("PowerupBlue(Clone)") })
+            {
+                Assert.Equal(2, ball.GetComponent<Rigidbody2D>().velocity.magnitude, 3);
+                Assert.InRange(ball.transform.position.x, -2.25f, 2.25f);
+                Assert.InRange(ball.transform.position.y, -2.25f, 2.25f);
+            }
         }
 
         [Fact]
