@@ -23,8 +23,6 @@ public class Vector2f
     /// The angle in radians of the direction from b to a.
     /// </summary>
     public static float Atan2(Vector2f a, Vector2f b) => Mathf.Atan2(a.y - b.y, a.x - b.x);
-
-    public override string ToString() => Get().ToString();
 }
 
 public class Pair2f
