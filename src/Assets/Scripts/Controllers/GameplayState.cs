@@ -262,7 +262,7 @@ namespace Assets.Scripts.Controllers
                 var powerUps = _ctx.QuestManager.GetBalls(_ctx.PlayerStats.Level, _iteration);
                 foreach (var balls in powerUps)
                 {
-                    // On level 3, Default entries in the quest balls are skipped; only special
+                    // On level 3, Simple entries in the quest balls are skipped; only special
                     // balls spawn beside the single plain ball.
                     if (balls == BallType.Simple)
                         continue;
