@@ -55,6 +55,24 @@ namespace Game.Tests
             ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         }
 
+        /// <summary>
+        /// Runs the test with a changed copy of a resource file, then puts the shipped one back.
+        /// </summary>
+        protected static void WithResource(string name, Func<string, string> change, Action test)
+        {
+            var file = Path.Combine(AppContext.BaseDirectory, "Resources", name);
+            var text = File.ReadAllText(file);
+            File.WriteAllText(file, change(text));
+            try
+            {
+                test();
+            }
+            finally
+            {
+                File.WriteAllText(file, text);
+            }
+        }
+
         public void Dispose()
         {
             Console.SetOut(_original);

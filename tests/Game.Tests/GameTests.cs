@@ -109,6 +109,24 @@ namespace Game.Tests
             Assert.Null(Find("TutorialLine(Clone)"));
         }
 
+        /// <summary>
+        /// With green before blue in level 3's first pass, the tutorial's first cut breaks the quest.
+        /// </summary>
+        [Fact]
+        public void TheTutorialEndsWhenItsFirstCutBreaksTheQuest()
+        {
+            WithResource("ProgressionConfigDb.json", json => json.Replace("{\"LevelValue\":3,\"Level\":[{\"Iteration\":[",
+                "{\"LevelValue\":3,\"Level\":[{\"Iteration\":[{\"BallType\":\"Green\",\"BallCountInOneTime\":1},"), () =>
+            {
+                var driver = StartLevel(3);
+                driver.Swipe(new Vector2(-2.7f, 0), new Vector2(2.7f, 0), 0.3f);
+                driver.Wait(3);
+
+                Assert.NotNull(Find("Start"));
+                Assert.Null(Find("Finger"));
+            });
+        }
+
         [Fact]
         public void ACutDropsThePieceWithoutThePlainBall()
         {

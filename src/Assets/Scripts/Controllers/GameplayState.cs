@@ -187,6 +187,8 @@ namespace Assets.Scripts.Controllers
 
         public void Dispose()
         {
+            if (_seq != null)
+                _seq.Kill();
             _desk.Dispose();
             _trailRenderer.Dispose();
             if (_line != null)
