@@ -218,11 +218,18 @@ namespace Assets.Scripts.Model
 
                 if (elem.Iteration.All(x => x.BallType != BallType.Green) && elem.Iteration.Count > 1)
                 {
+                    // A blue that only slot 1 holds moves to slot 0 first.
+                    if (elem.Iteration[1].BallType == BallType.Blue && elem.Iteration.Count(x => x.BallType == BallType.Blue) == 1)
+                        elem.Iteration[0].BallType = BallType.Blue;
                     elem.Iteration[1].BallType = BallType.Green;
                 }
 
                 if (elem.Iteration.All(x => x.BallType != BallType.Red) && elem.Iteration.Count > 2)
                 {
+                    // A blue or green that only slot 2 holds moves to its own slot first.
+                    var last = elem.Iteration[2].BallType;
+                    if (elem.Iteration.Count(x => x.BallType == last) == 1)
+                        elem.Iteration[(int)last - 1].BallType = last;
                     elem.Iteration[2].BallType = BallType.Red;
                 }
 
