@@ -82,13 +82,17 @@ namespace Game.Tests
         [InlineData(SystemLanguage.Russian, "Уровень пройден!")]
         [InlineData(SystemLanguage.Ukrainian, "Уровень пройден!")]
         [InlineData(SystemLanguage.Japanese, "Level complete!")]
-        public void LocalizationShowsTheDeviceLanguage(SystemLanguage language, string text)
+        [InlineData(SystemLanguage.Portuguese, "Nível concluído!", "\r\n")]
+        public void LocalizationShowsTheDeviceLanguage(SystemLanguage language, string text, string newline = "\n")
         {
             UnityEngine.Application.systemLanguage = language;
-            var localization = new LocalizationProvider();
+            WithResource("Localization.csv", csv => csv.Replace("\n", newline), () =>
+            {
+                var localization = new LocalizationProvider();
 
-            Assert.Equal(text, localization.GetLocalized("Win"));
-            Assert.Equal("Key Nope not found", localization.GetLocalized("Nope"));
+                Assert.Equal(text, localization.GetLocalized("Win"));
+                Assert.Equal("Key Nope not found", localization.GetLocalized("Nope"));
+            });
         }
 
         [Theory]

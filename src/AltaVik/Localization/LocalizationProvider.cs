@@ -24,8 +24,8 @@ namespace AltaVik.Localization
         public LocalizationProvider()
         {
             var csvFile = Resources.Load<TextAsset>("Localization");
-            // The header must end with Environment.NewLine, otherwise it is not found.
-            var endHeader = csvFile.text.Substring(0, csvFile.text.IndexOf(Environment.NewLine, StringComparison.Ordinal));
+            // The header ends at the first '\n'; a trailing '\r' is trimmed from its columns below.
+            var endHeader = csvFile.text.Substring(0, csvFile.text.IndexOf('\n'));
             var header = endHeader.Split(',');
             var language = UnityEngine.Application.systemLanguage;
             if (_castDic.ContainsKey(language))
@@ -36,7 +36,7 @@ namespace AltaVik.Localization
             var languageIndex = 1;
             for (var i = 1; i < header.Length; i++)
             {
-                var column = header[i];
+                var column = header[i].Trim();
                 if (column == language.ToString())
                 {
                     languageIndex = i;
