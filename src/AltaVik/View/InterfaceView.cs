@@ -60,6 +60,7 @@ namespace AltaVik.View
         
         public void Dispose()
         {
+            Object.Destroy(_root.gameObject);
         }
     }
 }
