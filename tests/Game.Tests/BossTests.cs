@@ -64,5 +64,31 @@ namespace Game.Tests
             Assert.Contains("[Analytics] CustomEvent Win Level=5", Output);
             Assert.Null(Find("Boss(Clone)"));
         }
+
+        /// <summary>
+        /// A boss level has no last pass: keeping only a strip with the balls goes on past the fourth pass.
+        /// </summary>
+        [Fact]
+        public void TheBossLevelGoesOnPastTheFourthPass()
+        {
+            var driver = StartLevel(5);
+            for (var pass = 0; pass < 4; pass++)
+            {
+                var bounds = Engine.SceneObjects.Single(o => o.name == "Desk" && o.transform.parent == null).GetComponent<Renderer>().bounds;
+                var axis = bounds.size.x >= bounds.size.y ? Vector2.right : Vector2.up;
+                var edge = Vector2.Dot(bounds.max, axis) - 0.15f * Vector2.Dot(bounds.size, axis);
+                foreach (var ball in Engine.SceneObjects.Where(o => o.activeInHierarchy && (o.name.StartsWith("Ball(") || o.name.StartsWith("Powerup"))))
+                {
+                    ball.transform.position = axis * (edge + 0.075f * Vector2.Dot(bounds.size, axis));
+                    ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+                }
+                var across = new Vector2(axis.y, axis.x);
+                driver.Swipe(axis * edge - across * 2.75f, axis * edge + across * 2.75f, 0.6f);
+                driver.Wait(1.5f);
+            }
+
+            Assert.NotNull(Find("Desk"));
+            Assert.DoesNotContain("Exception", Output);
+        }
     }
 }
