@@ -21,15 +21,13 @@ namespace AltaVik.Provider
 
 		public TData GetData(string id)
 		{
-			var db = _db;
 			// The first match wins; null when no entry has that Id.
-			return db.Data.FirstOrDefault(x => x.Id == id);
+			return _db.Data.FirstOrDefault(x => x.Id == id);
 		}
 
 		public TData[] GetData()
 		{
-			var db = _db;
-			return db.Data;
+			return _db.Data;
 		} 
 	}
 }

@@ -46,8 +46,7 @@ namespace AltaVik.CarDrift.Application
             {
                 // Negative once more than a day has passed since the last claim; a claim 30 hours
                 // ago gives -6 hours.
-                var difference = DateTime.Parse(_lastRewardTime.Value, CultureInfo.InvariantCulture).AddDays(1) - DateTime.UtcNow;
-                return difference;
+                return DateTime.Parse(_lastRewardTime.Value, CultureInfo.InvariantCulture).AddDays(1) - DateTime.UtcNow;
             }
         }
 

@@ -242,9 +242,7 @@ namespace Assets.Scripts.Model
             // The target moves from the iteration's start value down to 0.2 as the level goes from
             // 0 to 12, then stays clamped. For example, iteration 2 at level 6 gives Lerp(0.5,
             // 0.2, 0.5) = 0.35. Iterations past 3, which only boss levels reach, use iteration 3's value.
-            var target = Mathf.Lerp(_startTargetSquare[Math.Min(iteration, _startTargetSquare.Length - 1)], 0.2f, Mathf.InverseLerp(0, 12f, level));
-
-            return target;
+            return Mathf.Lerp(_startTargetSquare[Math.Min(iteration, _startTargetSquare.Length - 1)], 0.2f, Mathf.InverseLerp(0, 12f, level));
         }
 
         public bool Boss(int level)
