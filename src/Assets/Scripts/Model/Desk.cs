@@ -185,7 +185,7 @@ namespace Assets.Scripts.Model {
                     useLayerMask = true
                 };
                 
-                if (Physics2D.OverlapCollider(polygonCollider, filter, new Collider2D[1]) == 0) {
+                if (Physics2D.OverlapCollider(polygonCollider, filter, new Collider2D[_ballCount]) == 0) {
                     isEmpty = true;
                 }
                 
