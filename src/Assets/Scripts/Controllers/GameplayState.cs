@@ -262,13 +262,13 @@ namespace Assets.Scripts.Controllers
                 _ctx.Balls.Add(_ctx.GameFactory.CreateBall(Vector2.down, Vector2.left * 2.0f));
 
                 var powerUps = _ctx.QuestManager.GetBalls(_ctx.PlayerStats.Level, _iteration);
-                foreach (var balls in powerUps)
+                foreach (var ballType in powerUps)
                 {
                     // On level 3, Simple entries in the quest balls are skipped; only special
                     // balls spawn beside the single plain ball.
-                    if (balls == BallType.Simple)
+                    if (ballType == BallType.Simple)
                         continue;
-                    _ctx.Balls.Add(_ctx.GameFactory.CreatePowerUp(Vector2.up, Vector2.right * 2.0f, balls));
+                    _ctx.Balls.Add(_ctx.GameFactory.CreatePowerUp(Vector2.up, Vector2.right * 2.0f, ballType));
                 }
             }
         }
@@ -277,14 +277,14 @@ namespace Assets.Scripts.Controllers
         {
             var powerUps = _ctx.QuestManager.GetBalls(_ctx.PlayerStats.Level, _iteration);
             var center = _desk.Center;
-            foreach (var balls in powerUps)
+            foreach (var ballType in powerUps)
             {
                 // Every ball starts at the desk center with a random direction at speed 2; a zero
                 // random vector would normalize to zero and give a still ball.
-                if(balls == BallType.Simple)
+                if(ballType == BallType.Simple)
                     _ctx.Balls.Add(_ctx.GameFactory.CreateBall(center, new Vector2(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f)).normalized*2));
                 else
-                    _ctx.Balls.Add(_ctx.GameFactory.CreatePowerUp(center, new Vector2(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f)).normalized*2, balls));
+                    _ctx.Balls.Add(_ctx.GameFactory.CreatePowerUp(center, new Vector2(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f)).normalized*2, ballType));
             }
         }
 
